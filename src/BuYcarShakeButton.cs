@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class BuYcarShakeButton : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+    public void Shake()
+    {
+        UITween.ShowTween("Shake");
+    }
+}

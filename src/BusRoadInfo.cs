@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BusRoadInfo : MonoBehaviour {
+
+    public Transform[] list;
+	// Use this for initialization
+	void Start () {
+		
+	}
+}
