@@ -79,6 +79,8 @@ namespace UnityEngine
             }
             DG.Tweening.Tween.StepAll(false);
             ForEachLive("LateUpdate");
+            // what was made this frame starts before the host acts between frames, as in Unity before the physics step
+            StartNewComponents();
             Time.time += Time.deltaTime;
         }
 
