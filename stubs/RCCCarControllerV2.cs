@@ -18,7 +18,7 @@ public class RCCCarControllerV2 : MonoBehaviour
     public float forwardSpeed;
     public float acceleration = 5f;
     public float brakeDeceleration = 10f;
-    public float maxSpeed = 20f;
+    public float maxSpeed = 12f;
 
     public Rigidbody Rigidbody { get { return GetComponent<Rigidbody>(); } }
 

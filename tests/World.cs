@@ -34,7 +34,7 @@ public static class World
     // frames until the condition holds (false if it never does in that time)
     public static bool RunUntil(Func<bool> condition, float seconds = 30)
     {
-        for (float t = 0; t < seconds; t += Engine.frameTime)
+        for (int frame = (int)(seconds / Engine.frameTime + 0.5f); frame > 0; frame--)
         {
             if (condition())
             {

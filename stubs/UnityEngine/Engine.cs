@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds; t += frameTime)
+            for (int frame = (int)(seconds / frameTime + 0.5f); frame > 0; frame--)
             {
                 Step();
             }
