@@ -145,7 +145,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (value != null && !(value is string) && value.GetType().IsDefined(typeof(SerializableAttribute), false))
+            if (value != null && !(value is string) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(value.GetType());
                 CopyFields(value, copy, map);
