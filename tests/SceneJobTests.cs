@@ -138,7 +138,7 @@ public class SceneJobTests
         Assert.True(World.RunUntil(() => FadeEffect.single == null, 2));
         FadeEffect.BackLastScene();
         Assert.True(World.RunUntil(() => Application.loadedLevelName == "Cover", 1));
-        Assert.Equal(1, probe == null ? 1 : 0);
+        Assert.True(probe == null);
     }
 
     [Fact]

@@ -77,7 +77,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
     }
 
     public static class StaticBatchingUtility

@@ -81,7 +81,6 @@ namespace UnityEngine
             ForEachLive("LateUpdate");
             // what was made this frame starts before the host acts between frames, as in Unity before the physics step
             StartNewComponents();
-            Time.time += Time.deltaTime;
         }
 
         public static void Reset()
@@ -280,7 +279,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime;
-        public static float time;
         public static int frameCount;
 
         public static float unscaledDeltaTime { get { return Engine.frameTime; } }

@@ -344,9 +344,9 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, time = time });
         }
 
-        public void CancelInvoke(string methodName = null)
+        public void CancelInvoke(string methodName)
         {
-            Engine.invokes.RemoveAll(i => i.owner == this && (methodName == null || i.method == methodName));
+            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
 
         public void StartCoroutine(IEnumerator routine)
