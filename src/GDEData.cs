@@ -6,7 +6,6 @@ namespace GameDataEditor
     // The data classes GDE generates from the game's schema (data file: Resources/gde_data.txt).
     public class GDELevelDataData : IGDEData
     {
-        public string Key;
         public float Time;
         public float g1st;
         public float g2st;
@@ -24,7 +23,6 @@ namespace GameDataEditor
 
         public void LoadFromDict(string dataKey, Dictionary<string, object> dict)
         {
-            Key = dataKey;
             Time = Convert.ToSingle(dict["Time"]);
             g1st = Convert.ToSingle(dict["g1st"]);
             g2st = Convert.ToSingle(dict["g2st"]);
@@ -47,14 +45,12 @@ namespace GameDataEditor
 
     public class GDECarData : IGDEData
     {
-        public string Key;
         public GDETrashmasterData current_master;
         public bool isunlcok;
         public int money;
 
         public void LoadFromDict(string dataKey, Dictionary<string, object> dict)
         {
-            Key = dataKey;
             GDEDataManager.DataDictionary.TryGetCustom<string, object, GDETrashmasterData>((string)dict["current_master"], out current_master);
             isunlcok = (bool)dict["isunlcok"];
             money = Convert.ToInt32(dict["money"]);
