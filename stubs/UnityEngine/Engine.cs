@@ -94,7 +94,6 @@ namespace UnityEngine
             invokes.Clear();
             coroutines.Clear();
             DG.Tweening.Tween.tweens.Clear();
-            PlayerPrefs.values.Clear();
             pendingLevel = null;
             Application.loadedLevelName = "";
             Time.timeScale = 1;
@@ -351,12 +350,10 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static Dictionary<string, int> values = new Dictionary<string, int>();
-
+        // nothing in the game saves a preference, so none is ever found: Unity's default, 0
         public static int GetInt(string key)
         {
-            int value;
-            return values.TryGetValue(key, out value) ? value : 0;
+            return 0;
         }
     }
 
