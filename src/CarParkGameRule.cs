@@ -553,7 +553,10 @@ public class CarParkGameRule : MonoBehaviour
             Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel).nowStars = star;
         }
 
-        Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
+        if (Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1) != null)
+        {
+            Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1).isunlcok = true;
+        }
         uiCtrl.SetWinInfo(newStarGetMoney, (int)time * (int)Main.Sington().GetNowLevelData(level).bounsRatio, "x" + newStarAmount, "x" + Main.Sington().GetNowLevelData(level).money, "x" + (int)time, "x" + ((int)Main.Sington().GetNowLevelData(level).bounsRatio).ToString());
         Main.Sington().GetUserData().money += newStarGetMoney + (int)(time * Main.Sington().GetNowLevelData(level).bounsRatio);
 

@@ -42,8 +42,8 @@ public class FadeEffect : MonoBehaviour
         if (mobj != null)
         {
             mobj.SendMessage(mfun);
-            fader.DOFade(0, ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(FadeOver2).SetDelay(keeptime);
         }
+        fader.DOFade(0, ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(FadeOver2).SetDelay(keeptime);
 
     }
 

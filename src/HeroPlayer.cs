@@ -134,6 +134,7 @@ public class HeroPlayer : MonoBehaviour
             {
                 Debug.Log("DetectGournd");
                 animator.SetBool("IsGround", controller.isGrounded);
+                groundTransform = null;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, -transform.up, out hit, 0.3f))
                 {

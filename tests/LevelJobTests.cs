@@ -22,6 +22,12 @@ public class LevelJobTests
         Assert.Equal("x3", rule.uiCtrl.starsText.text);
         Assert.True(GameObject.Find("winOverButton").GetComponent<UITween>().isShown);
         Assert.Equal(0, Time.timeScale);
+
+        rule = World.Play(20);
+        NotificationCenter.DefaultCenter.PostNotification(rule, "MissionComplete");
+        World.RunUntil(() => false, 5);
+        Assert.True(GameObject.Find("winOverButton").GetComponent<UITween>().isShown);
+        Assert.True(Main.Sington().GetUserData().money > 0);
     }
 
     [Fact]

@@ -139,6 +139,9 @@ public class SceneJobTests
         FadeEffect.BackLastScene();
         Assert.True(World.RunUntil(() => Application.loadedLevelName == "Cover", 1));
         Assert.True(probe == null);
+        Assert.True(World.RunUntil(() => FadeEffect.single == null, 2));
+        FadeEffect.DoFade(0.5f);
+        Assert.True(World.RunUntil(() => FadeEffect.single == null, 2));
     }
 
     [Fact]
@@ -156,10 +159,15 @@ public class SceneJobTests
         Assert.InRange(hero.transform.eulerAngles.y, 45, 55);
         CrossPlatformInputManager.SetAxis("Horizontal", 0);
 
+        Transform platform = GameHost.Point("Platform");
+        hero.GetComponent<HeroPlayer>().groundTransform = platform;
         CrossPlatformInputManager.SetButtonDown("Jump");
         World.RunUntil(() => false, 0.1f);
         Assert.True(hero.transform.position.y > 0.2f);
+        platform.position = new Vector3(50, 0, 0);
         Assert.True(World.RunUntil(() => hero.isGrounded, 2));
+        World.RunUntil(() => false, 0.1f);
+        Assert.True(hero.transform.position.x < 5);
 
         Engine.PressKey(KeyCode.Q);
         World.RunUntil(() => false, 0.6f);
