@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class BatchScene : MonoBehaviour
 {
-    public BatchScene()
-    {
-    }
-
     private void Start()
     {
         StaticBatchingUtility.Combine(gameObject);
@@ -15,7 +11,7 @@ public class BatchScene : MonoBehaviour
     private void ClearPre()
     {
         PrefabEvolution.EvolvePrefab[] componentsInChildren =
-            base.transform.GetComponentsInChildren<PrefabEvolution.EvolvePrefab>();
+            transform.GetComponentsInChildren<PrefabEvolution.EvolvePrefab>();
         for (int i = 0; i < componentsInChildren.Length; i++)
         {
             DestroyImmediate(componentsInChildren[i]);
