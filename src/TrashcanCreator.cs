@@ -62,7 +62,7 @@ public class TrashcanCreator : MonoBehaviour
 
     public void LevelInit()
     {
-        GameDataEditor.GDELevelDataData levelData = Main.Sington().GetNowLevelData((int)CarParkGameRule.single.level);
+        GameDataEditor.GDELevelDataData levelData = Main.Sington().GetNowLevelData(CarParkGameRule.single.level);
 
         currentLevelData = levelData;
 

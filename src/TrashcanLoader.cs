@@ -78,7 +78,6 @@ public class TrashcanLoader : MonoBehaviour
         {
             return float.MaxValue;
         }
-        float maxWeight = 0;
         CheckSortList();
         return trashcanConnectInfoPrefabList[trashcanConnectInfoPrefabList.Count - 1].targetTranscan.trashWeight;
     }
@@ -88,7 +87,6 @@ public class TrashcanLoader : MonoBehaviour
         {
             return 0;
         }
-        float minWeight = float.MaxValue;
         CheckSortList();
         return trashcanConnectInfoPrefabList[0].targetTranscan.trashWeight;
     }
