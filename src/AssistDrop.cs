@@ -1,15 +1,12 @@
-using PrefabEvolution;
 using UnityEngine;
 
 public class AssistDrop : MonoBehaviour {
 
 	void Start()
 	{
-		//beginning
 	}
 
 	void Update()
 	{
-		//on/within life
 	}
 }
